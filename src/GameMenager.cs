@@ -14,6 +14,7 @@ public class GameMenager : MonoBehaviour
     int score;
     bool brokenHighScore;
     public GameObject fireworks;
+    public GameObject gameOverPanel;
     bool gameOver;
     public bool pause;
 
@@ -115,6 +116,7 @@ public class GameMenager : MonoBehaviour
         // Stops lane moves in progress. gameOver also blocks further input and scoring.
         StopAllCoroutines();
         gameOver = true;
+        gameOverPanel.SetActive(true);
         // Only a beaten record is saved, so a lower score never overwrites the stored one.
         if (brokenHighScore)
         {
