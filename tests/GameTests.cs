@@ -180,7 +180,7 @@ public class GameTests
         float start = Offset;
         Play("Pause", "wait 1");
         Assert.Equal((0f, true, start), (Time.timeScale, Active("pause"), Offset));
-        Assert.Equal(new[] { "3", "2", "1" }, new[] { "OnResume", "wait 1", "wait 1" }.Select(c => Play(c) + Text("countdovn")).Select(s => s[^1..]));
+        Assert.Equal(new[] { "3", "2", "1" }, new[] { "OnResume", "wait 1", "wait 1" }.Select(c => { Play(c); return Text("countdovn"); }));
         Play("wait 1");
         Assert.Equal((0.7f, false), (Time.timeScale, Active("countdovn")));
     }
