@@ -30,6 +30,9 @@ public static class Program
     public static void Boot()
     {
         Engine.Reset();
+        // A new start holds no managers from an earlier one.
+        MusicMenager.instance = null;
+        SoundMenager.instance = null;
         Engine.Scenes["HomeScene"] = HomeScene;
         Engine.Scenes["PlayScene"] = PlayScene;
         Add<MusicMenager>("MusicMenager").gameObject.AddComponent<AudioSource>();

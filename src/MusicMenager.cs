@@ -9,6 +9,12 @@ public class MusicMenager : MonoBehaviour
 
     void Start()
     {
+        // A second load of the scene that holds the manager keeps the first one.
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         // The instance is only set once Start runs, so calls before that find no instance.
         instance = this;
         DontDestroyOnLoad(gameObject);

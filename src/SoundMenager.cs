@@ -14,6 +14,12 @@ public class SoundMenager : MonoBehaviour
     public static SoundMenager instance;
     void Start()
     {
+        // A second load of the scene that holds the manager keeps the first one.
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
         DontDestroyOnLoad(gameObject);
     }

@@ -102,6 +102,11 @@ public class GameTests
         Assert.Equal(("btnMusicOn", true), (Sprite("musicBtn"), Music));
         Play("OnPlay", "OnYesHome");
         Assert.True(Music);
+        // A HomeScene that holds the managers, as its scene file may, keeps only the first ones.
+        (SoundMenager sound, MusicMenager music, System.Action home) = (SoundMenager.instance, MusicMenager.instance, Engine.Scenes["HomeScene"]);
+        Engine.Scenes["HomeScene"] = () => { new GameObject("SoundMenager").AddComponent<SoundMenager>(); new GameObject("MusicMenager").AddComponent<MusicMenager>().gameObject.AddComponent<AudioSource>(); home(); };
+        Play("OnPlay", "OnYesHome");
+        Assert.Equal((sound, music, 1, 1), (SoundMenager.instance, MusicMenager.instance, Engine.Behaviours.OfType<SoundMenager>().Count(), Engine.Behaviours.OfType<MusicMenager>().Count()));
     }
 
     [Fact]

@@ -17,6 +17,15 @@ namespace UnityEngine
         {
             target.kept = true;
         }
+
+        /// <summary>
+        /// Removes the object and its scripts.
+        /// </summary>
+        public static void Destroy(GameObject target)
+        {
+            target.destroyed = true;
+            Engine.Objects.Remove(target);
+        }
     }
 
     public class GameObject : Object
