@@ -12,7 +12,7 @@ public class ScrollingLayer : MonoBehaviour
 	public Renderer mainRenderer;
 	public int orderInLayer;
 	public float startingSpeed;
-	public ScrollingLayer.SortLayer layer;
+	public SortLayer layer;
 	private Vector2 offset;
 	private float width;
 	private void Start()
@@ -23,9 +23,9 @@ public class ScrollingLayer : MonoBehaviour
 		// Example: orthographic size 5 at 1920x1080 gives height 10 and width about 17.78. A quad
 		// 10 wide then gets x scale 1.778.
 		float viewWidth = viewHeight / Screen.height * Screen.width;
-		Vector3 localScale = base.transform.localScale;
+		Vector3 localScale = transform.localScale;
 		localScale.x = viewWidth / width;
-		base.transform.localScale = localScale;
+		transform.localScale = localScale;
 		mainRenderer.sortingOrder = orderInLayer;
 		// Enum names must match sorting layer names exactly.
 		mainRenderer.sortingLayerName = layer.ToString();
